@@ -3,6 +3,7 @@ using Avalonia;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.IO;
@@ -15,6 +16,22 @@ namespace CalneMex.ViewModels
 {
     public partial class MainViewModel : ViewModelBase
     {
+        /// <summary>
+        /// Holds the views that MainView registers; it exists before any window is made.
+        /// </summary>
+        public static MainViewModel Instance { get; } = new MainViewModel();
+
+        private readonly Dictionary<string, UserControl> userControls = new Dictionary<string, UserControl>();
+
+        public void RegisterUserControl(string name, UserControl control)
+        {
+            userControls[name] = control;
+        }
+
+        public UserControl GetUserControl(string name)
+        {
+            return userControls[name];
+        }
 
         [ObservableProperty]
         private string attachmentFileName = "Extract Progress...";

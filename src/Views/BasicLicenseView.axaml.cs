@@ -1,7 +1,5 @@
 using Avalonia.Controls;
 using Avalonia.Interactivity;
-using PelvoNo.Extractor;
-using PelvoNo.Utilities;
 using CalneMex.ViewModels;
 
 
