@@ -1,0 +1,13 @@
+using Avalonia.Controls;
+using CalneMex.ViewModels;
+
+namespace CalneMex.Views;
+
+public partial class AboutWindow : Window
+{
+    public AboutWindow()
+    {
+        InitializeComponent();
+        DataContext = new AboutWindowViewModel();
+    }
+}
