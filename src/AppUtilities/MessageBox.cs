@@ -18,7 +18,7 @@ public static class MessageBox
 
     public static Task ShowAsync(Window owner, string text, string title, MessageBoxButton buttonType = MessageBoxButton.OK)
     {
-        var okButton = new Button { Content = "OK", HorizontalAlignment = HorizontalAlignment.Right, MinWidth = 80 };
+        var okButton = new Button { Content = "OK", HorizontalAlignment = HorizontalAlignment.Right, HorizontalContentAlignment = HorizontalAlignment.Center, MinWidth = 80 };
         var window = new Window
         {
             Title = title,
