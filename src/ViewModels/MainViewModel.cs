@@ -220,7 +220,7 @@ namespace CalneMex.ViewModels
             OpenFolderDialog dialog = new Avalonia.Controls.OpenFolderDialog();
 
                 // Show the dialog and get the result
-                string? ll = await dialog.ShowAsync(new Window());  // Null indicates no folder selected
+                string? ll = await dialog.ShowAsync((Application.Current?.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)!.MainWindow!);  // Null indicates no folder selected
 
                 if (!string.IsNullOrEmpty(ll))
                 {
