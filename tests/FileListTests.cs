@@ -3,9 +3,7 @@ using System.IO;
 using System.Linq;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
-using Avalonia.LogicalTree;
 using Avalonia.VisualTree;
-using PelvoNo.Models;
 using Xunit;
 using static CalneMex.Tests.TestApp;
 
