@@ -107,7 +107,7 @@ public class ExtractTests
     }
 
     [AvaloniaFact]
-    public async Task AFileThatIsNotAPstShowsItsErrorAndTheNextArchiveStillRuns()
+    public async Task AFileThatIsNotAPstIsShownLoggedAndNotCountedAndTheNextArchiveStillRuns()
     {
         var broken = Path.Combine(destination, "broken.pst");
         File.WriteAllText(broken, "not an archive");
@@ -118,10 +118,14 @@ public class ExtractTests
             if (e.PropertyName == nameof(MainViewModel.ExportCompleted)) shown.Add(model.ExportCompleted);
         };
 
-        await Extract(window);
+        var message = await Extract(window);
 
         Assert.Equal("Error opening File", shown[0]);
         Assert.Equal(ThreeFiles, Files(Path.Combine(destination, "NordeLix", "outlook", "Inbox")));
+        Assert.Equal("1 File(s) Could Not Be Extracted. See The Log Inside The Folder Named 'NordeLix'.", message);
+        Assert.Equal("Total File(s) Extracted: 1", model.ExportCompleted);
+        var log = File.ReadAllText(Directory.GetFiles(Path.Combine(destination, "NordeLix"), "logs (*).log").Single());
+        Assert.Contains("Failed: broken.pst, Error : Error opening File", log);
     }
 
     [AvaloniaFact]

@@ -25,6 +25,7 @@ namespace CalneMex.Views
     {
         private string LogFilePath;
         private CancellationTokenSource? cts;
+        private int failedFiles;
         public MainView()
         {
             InitializeComponent();
@@ -133,14 +134,14 @@ namespace CalneMex.Views
                     // counted.
                     ExtractProgressBar.Value = ExtractProgressBar.Maximum;
                     viewModel.AttachmentFileName = $"Export Completed!";
-                    // This is the number of archives selected, including any whose processing
-                    // failed.
-                    viewModel.ExportCompleted = $"Total File(s) Extracted: {checkedFiles.Count}";
+                    // This is the number of archives selected, less those that could not be
+                    // processed; those are named in the log.
+                    viewModel.ExportCompleted = $"Total File(s) Extracted: {checkedFiles.Count - failedFiles}";
 
                     await MessageBox.ShowAsync(
                    (Window)this.VisualRoot,
-                  "Your Data Has Been Exported Successfully At The Specified Location Inside The Folder Named 'NordeLix'.",
-                  "Success",
+                  failedFiles == 0 ? "Your Data Has Been Exported Successfully At The Specified Location Inside The Folder Named 'NordeLix'." : $"{failedFiles} File(s) Could Not Be Extracted. See The Log Inside The Folder Named 'NordeLix'.",
+                  failedFiles == 0 ? "Success" : "Message",
                   buttonType: MessageBox.MessageBoxButton.OK);
                 }
 
@@ -150,6 +151,7 @@ namespace CalneMex.Views
         public async Task ExtractAttachments(List<PstFile> checkedFiles, MainViewModel viewModel, bool maintainHierarchy, bool emailFolder, CancellationToken cancellationToken)
         {
             string basePath = Path.Combine(viewModel.DestinationPath, "NordeLix");
+            failedFiles = 0;
             foreach (var f in checkedFiles)
             {
                 try
@@ -184,9 +186,14 @@ namespace CalneMex.Views
                 }
                 catch (Exception ex)
                 {
-                    // An error that is not a cancellation only shows its message. The loop then
-                    // goes on to the next archive.
+                    // An error that is not a cancellation shows its message and is counted and
+                    // logged. The loop then goes on to the next archive.
                     viewModel.ExportCompleted = ex.Message;
+                    failedFiles++;
+                    using (StreamWriter writer = new StreamWriter(LogFilePath, true))
+                    {
+                        writer.WriteLine($@"{DateTime.Now}:: [ Failed: {Path.GetFileName(f.FilePath)}, Error : {ex.Message} ]");
+                    }
                 }
             }
         }
