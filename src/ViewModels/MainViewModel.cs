@@ -220,11 +220,11 @@ namespace CalneMex.ViewModels
             OpenFolderDialog dialog = new Avalonia.Controls.OpenFolderDialog();
 
                 // Show the dialog and get the result
-                string? ll = await dialog.ShowAsync((Application.Current?.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)!.MainWindow!);  // Null indicates no folder selected
+                string? folderPath = await dialog.ShowAsync((Application.Current?.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)!.MainWindow!);  // Null indicates no folder selected
 
-                if (!string.IsNullOrEmpty(ll))
+                if (!string.IsNullOrEmpty(folderPath))
                 {
-                    DestinationPath = ll;
+                    DestinationPath = folderPath;
                 }
         }
 
