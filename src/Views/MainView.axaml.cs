@@ -210,7 +210,7 @@ namespace CalneMex.Views
             {
                 viewModel.AttachmentFileName = $"Extracting Attachments From: {srcFolder.DisplayName}";
                 // In demo mode the bar is sized for the 20-attachment cap. Otherwise it is sized
-                // by the folder's item count, and line 409 adds one step per message.
+                // by the folder's item count, and the message loop adds one step per message.
                 ExtractProgressBar.Maximum = viewModel.IsDemo ? 20 : srcFolder.ContentCount;
                 ExtractProgressBar.Value = 0;
             });
@@ -331,7 +331,7 @@ namespace CalneMex.Views
             foreach (var subFolder in srcFolder.EnumerateFolders())
             {
                 // Subfolders get this folder's own path as their base, and each one then appends
-                // its own name at line 335. For example, Inbox/Work maps to basePath/Inbox/Work.
+                // its own name in currentPath. For example, Inbox/Work maps to basePath/Inbox/Work.
                 // Without the hierarchy option, every folder writes into the same basePath.
                 string subFolderPath = maintainHierarchy ? Path.Combine(basePath, ToPathSegment(srcFolder.DisplayName)) : basePath;
                 await ExtractAttachmentsFromFolder(subFolder, viewModel, subFolderPath, maintainHierarchy, emailFolder, cancellationToken);
