@@ -99,12 +99,11 @@ namespace CalneMex.ViewModels
                 // Check if the result contains any files
                 if (result.Count >= 1)
                 {
-                    foreach(var items in result)
+                    foreach(var file in result)
                     {
-                        var path= items.Path;
                         // The last picked file's path is left in PstPath; every file in the
                         // selection is still added through AddFileToDataGrid.
-                        PstPath = path.LocalPath.ToString();
+                        PstPath = file.Path.LocalPath;
                         AddFileToDataGrid(PstPath);
                     }
                  
