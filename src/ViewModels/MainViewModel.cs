@@ -245,7 +245,7 @@ namespace CalneMex.ViewModels
         }
 
         [RelayCommand]
-        public async void SoftwareGuideCommand()
+        public void SoftwareGuideCommand()
         {
             // Open the browsers in default browser
             var url = "https://www.vendor.example/pst-attachment-extractor/how-it-works.php";
@@ -266,7 +266,7 @@ namespace CalneMex.ViewModels
         }
 
         [RelayCommand]
-        public async void BuyNowCommand()
+        public void BuyNowCommand()
         {
             // Open the browsers in default browser
             var url = "https://www.vendor.example/pst-attachment-extractor/purchase.php";
@@ -285,7 +285,7 @@ namespace CalneMex.ViewModels
         }
 
         [RelayCommand]
-        public async void FeedBackCommand() 
+        public void FeedBackCommand() 
         {
             // Open the browsere in default browser
             var url = "https://www.vendor.example/feedback.php";
